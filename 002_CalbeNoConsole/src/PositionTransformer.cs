@@ -21,7 +21,7 @@ namespace CalbeNoConsole
 			// Needs MainWindow.Instance to exist already, because steps conversion uses its robot.
 			this.robot = MainWindow.Instance.Robot;
 			this.dofUnit = Unit.Radians;
-			this.coordinateSystem = CoordinateSystem.Cartesian;
+			this.coordinateSystem = CoordinateSystem.Dof;
 			this.position = ArmPosition.Zero;
 			this.UpdateUnits();
 			this.UpdateComponents();
@@ -216,13 +216,13 @@ namespace CalbeNoConsole
 		}
 
 		/// <summary>
-		/// Only Cartesian is handled; under any other system the units stay as they were.
+		/// Only Dof (motor angles) is handled; under any other system the units stay as they were.
 		/// </summary>
 		private void UpdateUnits()
 		{
 			switch (this.coordinateSystem)
 			{
-				case CoordinateSystem.Cartesian:
+				case CoordinateSystem.Dof:
 					this.unit1 = this.dofUnit;
 					this.unit2 = this.dofUnit;
 					this.unit3 = this.dofUnit;
@@ -237,7 +237,7 @@ namespace CalbeNoConsole
 			{
 				switch (this.coordinateSystem)
 				{
-					case CoordinateSystem.Cartesian:
+					case CoordinateSystem.Dof:
 						// The first three components come from the tip position converted to motor
 						// angles. The fourth is read directly from M4.
 						DofVector dofPoint = this.position.TipPosition.ConvertToDofPoint(robot);

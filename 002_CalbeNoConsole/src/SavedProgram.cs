@@ -202,8 +202,8 @@ namespace CalbeNoConsole
 
                 char[] splitters = new char[] { ',' };
                 double degreesToRadians = Math.PI / 180d;
-                // Used when a line has fewer than five fields.
-                double defaultSpeed = Robot.DefaultSpeed.M1Speed;
+                // Used when a line has fewer than five fields; in degrees, like the file.
+                double defaultSpeed = Robot.DefaultSpeed.M1Speed / degreesToRadians;
 
                 using (StreamReader reader = new StreamReader(File.OpenRead(path)))
                 {
@@ -221,13 +221,12 @@ namespace CalbeNoConsole
                         double pause = 0d;
 
                         // Fields that are missing or fail to parse stay 0, or the default speed
-                        // for the speed field; a failed TryParse writes 0 and overwrites that
-                        // default.
+                        // for the speed field.
                         if (fields.Length >= 1) double.TryParse(fields[0].Trim(), out motor1);
                         if (fields.Length >= 2) double.TryParse(fields[1].Trim(), out motor2);
                         if (fields.Length >= 3) double.TryParse(fields[2].Trim(), out motor3);
                         if (fields.Length >= 4) double.TryParse(fields[3].Trim(), out motor4);
-                        if (fields.Length >= 5) double.TryParse(fields[4].Trim(), out speed);
+                        if (fields.Length >= 5 && !double.TryParse(fields[4].Trim(), out speed)) speed = defaultSpeed;
                         if (fields.Length >= 6) double.TryParse(fields[5].Trim(), out pause);
 
                         ProgramEntry entry = new ProgramEntry(program.UndoManager);
