@@ -8,7 +8,8 @@ namespace CalbeNoConsole
         private System.ComponentModel.IContainer components = null;
 
         /// <summary>
-        /// Clean up any resources being used; the robot is disposed with the window.
+        /// Clean up any resources being used; the robot is disposed with the window, and later
+        /// messages no longer reach it.
         /// </summary>
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
@@ -18,7 +19,10 @@ namespace CalbeNoConsole
                 if (components != null)
                     components.Dispose();
                 if (robot != null)
+                {
                     robot.Dispose();
+                    robot = null;
+                }
             }
             base.Dispose(disposing);
         }
