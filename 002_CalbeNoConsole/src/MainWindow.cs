@@ -230,13 +230,18 @@ namespace CalbeNoConsole
         {
             int index = program.Entries.IndexOf((ProgramEntry)sender);
             if (index >= 0)
-                programGrid.Rows[index].SetValues(GetRowValues(program.Entries[index]));
+                RefreshRow(index);
         }
 
         private void RefreshRows()
         {
             for (int i = 0; i < program.Entries.Count; i++)
-                programGrid.Rows[i].SetValues(GetRowValues(program.Entries[i]));
+                RefreshRow(i);
+        }
+
+        private void RefreshRow(int index)
+        {
+            programGrid.Rows[index].SetValues(GetRowValues(program.Entries[index]));
         }
 
         /// <summary>
@@ -269,7 +274,7 @@ namespace CalbeNoConsole
                 else
                     entry.SetPause(value);
             }
-            programGrid.Rows[e.RowIndex].SetValues(GetRowValues(entry));
+            RefreshRow(e.RowIndex);
         }
 
         private void addRowButton_Click(object sender, EventArgs e)
