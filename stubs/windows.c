@@ -71,17 +71,20 @@ void *RegisterDeviceNotificationW(void *recipient, void *filter, uint32_t flags)
 int UnregisterDeviceNotification(void *handle) { return 1; }
 
 /* cfgmgr32: the device interface list holds the arm's path while it is plugged in. */
-static uint32_t list_length(void) { return unplugged() ? 1 : sizeof arm_path + 1; }
+static uint32_t list_length(const GUID *class_guid)
+{
+    return unplugged() || memcmp(class_guid, &hid_guid, sizeof hid_guid) != 0 ? 1 : sizeof arm_path + 1;
+}
 
 uint32_t CM_Get_Device_Interface_List_SizeW(uint32_t *length, const GUID *class_guid, void *device_id, uint32_t flags)
 {
-    *length = memcmp(class_guid, &hid_guid, sizeof hid_guid) == 0 ? list_length() : 1;
+    *length = list_length(class_guid);
     return CR_SUCCESS;
 }
 
 uint32_t CM_Get_Device_Interface_ListW(const GUID *class_guid, void *device_id, uint16_t *buffer, uint32_t length, uint32_t flags)
 {
-    uint32_t needed = memcmp(class_guid, &hid_guid, sizeof hid_guid) == 0 ? list_length() : 1;
+    uint32_t needed = list_length(class_guid);
     if (length < needed)
         return CR_BUFFER_SMALL;
     for (uint32_t i = 0; i < needed; i++)
