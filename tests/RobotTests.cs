@@ -77,5 +77,26 @@ namespace CalbeNo.Tests
                 Assert.Equal(2, changes);
             }
         }
+
+        [Fact]
+        public void DeviceIsReleasedOnceAndNotFromTheFinaliser()
+        {
+            Device device = new Device();
+            device.Dispose();
+            device.Dispose();
+
+            bool raised = false;
+            Thread thread = new Thread(() =>
+            {
+                Device dropped = new Device();
+                dropped.TryConnect();
+                dropped.ConnectionStatusChanged += (sender, e) => raised = true;
+            });
+            thread.Start();
+            thread.Join();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.False(raised);
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using CalbeNoConsole;
 using Xunit;
 
@@ -6,26 +8,37 @@ namespace CalbeNo.Tests
 {
     public class SavedProgramTests
     {
-        [Fact]
-        public void SaveThenOpenKeepsEachRow()
+        [Theory]
+        [InlineData("en-US")]
+        [InlineData("de-DE")]
+        public void SaveThenOpenKeepsEachRow(string culture)
         {
-            SavedProgram program = MainWindowTests.MakeProgram();
-            program.Entries[2].SetSpeed(0.5);
-            string path = System.IO.Path.GetTempFileName();
-
-            program.Save(path);
-            SavedProgram opened = SavedProgram.Open(path);
-
-            Assert.Equal(3, opened.Entries.Count);
-            for (int i = 0; i < 3; i++)
+            CultureInfo userCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+            try
             {
-                ProgramEntry saved = program.Entries[i], read = opened.Entries[i];
-                for (int component = 0; component < 4; component++)
-                    Assert.Equal(saved.PositionTransformer.GetComponent(component), read.PositionTransformer.GetComponent(component), 6);
-                Assert.Equal(saved.SpeedTransformer.Speed, read.SpeedTransformer.Speed, 6);
-                Assert.Equal(saved.Pause, read.Pause);
+                SavedProgram program = MainWindowTests.MakeProgram();
+                program.Entries[2].SetSpeed(0.5);
+                string path = System.IO.Path.GetTempFileName();
+
+                program.Save(path);
+                SavedProgram opened = SavedProgram.Open(path);
+
+                Assert.Equal(3, opened.Entries.Count);
+                for (int i = 0; i < 3; i++)
+                {
+                    ProgramEntry saved = program.Entries[i], read = opened.Entries[i];
+                    for (int component = 0; component < 4; component++)
+                        Assert.Equal(saved.PositionTransformer.GetComponent(component), read.PositionTransformer.GetComponent(component), 6);
+                    Assert.Equal(saved.SpeedTransformer.Speed, read.SpeedTransformer.Speed, 6);
+                    Assert.Equal(saved.Pause, read.Pause);
+                }
+                File.Delete(path);
             }
-            File.Delete(path);
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = userCulture;
+            }
         }
 
         [Fact]

@@ -93,11 +93,17 @@ namespace CalbeNo
             GC.SuppressFinalize(this);
         }
         /// <summary>
-        /// Stopping and disconnecting run on both paths. Only the managed connection object is
-        /// disposed and cleared when called from Dispose rather than the finaliser.
+        /// Only an explicit Dispose stops, disconnects and disposes the connection, and only the
+        /// first time: the finaliser leaves the UI timer alone and raises no events, and the
+        /// connection's and notification's own handles release themselves.
         /// </summary>
         protected virtual void                Dispose(Boolean disposing)
         {
+            if(!disposing || connection == null)
+            {
+                return;
+            }
+
             StopAutoConnect();
             Disconnect();
 
@@ -179,9 +185,9 @@ namespace CalbeNo
         /// </summary>
         public void                           StartAutoConnect(IntPtr windowHandle)
         {
-            // A second call while registered is ignored, so the timer and registration are never
+            // A second call while started is ignored, so the timer and registration are never
             // created twice.
-            if(devNotifyHandle != null)
+            if(autoConnectTimer != null)
             {
                 return;
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Windows.Forms;
 using CalbeNo;
 
@@ -170,8 +171,8 @@ namespace CalbeNoConsole
                         speedTransformer.Speed = entry.SpeedTransformer.Speed;
 
                         // Six comma-separated fields per line: four motor positions, speed and
-                        // pause, each with six decimals.
-                        string line = String.Format("{0:F6}, {1:F6}, {2:F6}, {3:F6}, {4:F6}, {5:F6}",
+                        // pause, each with six decimals and a point whatever the user's culture.
+                        string line = String.Format(CultureInfo.InvariantCulture, "{0:F6}, {1:F6}, {2:F6}, {3:F6}, {4:F6}, {5:F6}",
                             positionTransformer.Component1,
                             positionTransformer.Component2,
                             positionTransformer.Component3,
@@ -222,12 +223,12 @@ namespace CalbeNoConsole
 
                         // Fields that are missing or fail to parse stay 0, or the default speed
                         // for the speed field.
-                        if (fields.Length >= 1) double.TryParse(fields[0].Trim(), out motor1);
-                        if (fields.Length >= 2) double.TryParse(fields[1].Trim(), out motor2);
-                        if (fields.Length >= 3) double.TryParse(fields[2].Trim(), out motor3);
-                        if (fields.Length >= 4) double.TryParse(fields[3].Trim(), out motor4);
-                        if (fields.Length >= 5 && !double.TryParse(fields[4].Trim(), out speed)) speed = defaultSpeed;
-                        if (fields.Length >= 6) double.TryParse(fields[5].Trim(), out pause);
+                        if (fields.Length >= 1) double.TryParse(fields[0].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out motor1);
+                        if (fields.Length >= 2) double.TryParse(fields[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out motor2);
+                        if (fields.Length >= 3) double.TryParse(fields[2].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out motor3);
+                        if (fields.Length >= 4) double.TryParse(fields[3].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out motor4);
+                        if (fields.Length >= 5 && !double.TryParse(fields[4].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out speed)) speed = defaultSpeed;
+                        if (fields.Length >= 6) double.TryParse(fields[5].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out pause);
 
                         ProgramEntry entry = new ProgramEntry(program.UndoManager);
                         // The file holds degrees; internal values are radians, so a speed of 90
