@@ -106,12 +106,8 @@ namespace CalbeNo
 
             StopAutoConnect();
             Disconnect();
-
-            if(disposing)
-            {
-                connection.Dispose();
-                connection = null;
-            }
+            connection.Dispose();
+            connection = null;
         }
 
         public Boolean                        Connected
