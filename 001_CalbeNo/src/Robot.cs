@@ -50,9 +50,6 @@ namespace CalbeNo
 
         static Robot()
         {
-            // Local constant with the same value as the class constant; the static constructor
-            // uses this one.
-            const double DegreesPerRadian = 180.0 / Math.PI;
             // Each motor defaults to 10 degrees expressed in radians, about 0.1745 per motor.
             defaultSpeed = new ArmSpeed(10 / DegreesPerRadian, 10 / DegreesPerRadian,
                                         10 / DegreesPerRadian, 10 / DegreesPerRadian);
