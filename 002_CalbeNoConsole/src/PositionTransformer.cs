@@ -135,7 +135,7 @@ namespace CalbeNoConsole
 			{
 				// Compares references, so assigning the same instance raises no events, while an
 				// equal but distinct instance does.
-				if ((object)this.position != (object)value)
+				if (this.position != value)
 				{
 					this.position = value;
 					this.UpdateComponents();
@@ -233,7 +233,7 @@ namespace CalbeNoConsole
 
 		private void UpdateComponents()
 		{
-			if ((object)this.position != null)
+			if (this.position != null)
 			{
 				switch (this.coordinateSystem)
 				{
@@ -254,7 +254,7 @@ namespace CalbeNoConsole
 
 		private void UpdatePositionComponent(int componentIndex, double value)
 		{
-			if ((object)this.position != null)
+			if (this.position != null)
 			{
 				// Converts from display units back to radians. For example, 45 degrees becomes 45
 				// / 57.2958 ≈ 0.785 rad.
